@@ -416,7 +416,7 @@ namespace Gioco_cubo
                         inschermo2(freccia2);
                     }
 
-
+                    tastiera2 = tastiera;
                     break;
                 
                

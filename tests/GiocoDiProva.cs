@@ -19,14 +19,11 @@ namespace Gioco.Tests
     public class GiocoDiProva : Game1
     {
         const BindingFlags Interni = BindingFlags.NonPublic | BindingFlags.Instance;
-        static readonly List<Keys> tasti = (List<Keys>)typeof(Keyboard)
-            .GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         static readonly TimeSpan fotogramma = TimeSpan.FromTicks(TimeSpan.TicksPerSecond / 60);
         public TimeSpan Orologio = TimeSpan.FromSeconds(1);
 
         public GiocoDiProva()
         {
-            tasti.Clear();
             Xdotool($"mousemove {Window.ClientBounds.X} {Window.ClientBounds.Y}");
             RunOneFrame();
         }
@@ -35,6 +32,7 @@ namespace Gioco.Tests
         {
             var piattaforma = typeof(Game).GetField("Platform", Interni).GetValue(this);
             piattaforma.GetType().GetMethod("SdlRunLoop", Interni).Invoke(piattaforma, null);
+            var tasti = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             tasti.Clear();
             tasti.AddRange(premuti);
             Orologio += fotogramma;
