@@ -19,8 +19,8 @@ namespace Gioco.Tests
     public class GiocoDiProva : Game1
     {
         const BindingFlags Interni = BindingFlags.NonPublic | BindingFlags.Instance;
-        static readonly TimeSpan fotogramma = TimeSpan.FromTicks(TimeSpan.TicksPerSecond / 60);
-        public TimeSpan Orologio = TimeSpan.FromSeconds(1);
+        static readonly TimeSpan fotogramma = TimeSpan.FromTicks(166667);  // 1/60 s, rounded up so that 30 frames reach 500 ms
+        TimeSpan orologio = TimeSpan.FromSeconds(1);
 
         public GiocoDiProva()
         {
@@ -35,15 +35,14 @@ namespace Gioco.Tests
             var tasti = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             tasti.Clear();
             tasti.AddRange(premuti);
-            Orologio += fotogramma;
-            Update(new GameTime(Orologio, fotogramma));
+            orologio += fotogramma;
+            Update(new GameTime(orologio, fotogramma));
         }
 
-        /// <summary>Points at (x, y) of the window and presses the left button.</summary>
+        /// <summary>Points at (x, y) of the window and clicks, the press lasting one frame.</summary>
         public void Clic(int x, int y)
         {
             Xdotool($"mousemove {Window.ClientBounds.X + x} {Window.ClientBounds.Y + y} mousedown 1");
-            Passo();
             Passo();
             Xdotool("mouseup 1");
         }
@@ -52,21 +51,25 @@ namespace Gioco.Tests
         public void Gioca()
         {
             Clic(600, 430);
+            Assert.Equal("MainMenu", Stato);  // the press is seen now, the switch comes a frame later
+            Passo();
             Assert.Equal("Playing", Stato);
         }
 
-        static void Xdotool(string comandi) => Process.Start("xdotool", comandi).WaitForExit();
+        public static void Xdotool(string comandi) => Process.Start("xdotool", comandi).WaitForExit(30000);
 
-        public void Disegna() => Draw(new GameTime(Orologio, TimeSpan.Zero));
+        public void Disegna() => Draw(new GameTime(orologio, TimeSpan.Zero));
 
-        /// <summary>The back buffer's colour at (x, y), within a few steps of each channel.</summary>
-        public void Colore(Color atteso, int x, int y)
+        /// <summary>How many pixels of the back buffer in the area are of the colour, within a few steps.</summary>
+        public int Conta(Color atteso, Rectangle area)
         {
-            var dati = new Color[1];
-            GraphicsDevice.GetBackBufferData(new Rectangle(x, y, 1, 1), dati, 0, 1);
-            Assert.True(Math.Abs(dati[0].R - atteso.R) + Math.Abs(dati[0].G - atteso.G) + Math.Abs(dati[0].B - atteso.B) < 24,
-                $"at ({x}, {y}): expected {atteso}, found {dati[0]}");
+            var dati = new Color[area.Width * area.Height];
+            GraphicsDevice.GetBackBufferData(area, dati, 0, dati.Length);
+            return Array.FindAll(dati, c => Math.Abs(c.R - atteso.R) + Math.Abs(c.G - atteso.G) + Math.Abs(c.B - atteso.B) < 24).Length;
         }
+
+        public void Colore(Color atteso, int x, int y) =>
+            Assert.True(Conta(atteso, new Rectangle(x, y, 1, 1)) == 1, $"({x}, {y}) is not {atteso}");
 
         public T Campo<T>(string nome) => (T)typeof(Game1).GetField(nome, Interni).GetValue(this);
 
