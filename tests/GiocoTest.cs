@@ -12,7 +12,7 @@ namespace Gioco.Tests
     public class GiocoTest
     {
         // The placeholders' colours (src/Content), and the score's yellow.
-        static readonly Color Menu = new Color(0x2e, 0x7d, 0x32), Sfondo = new Color(0x87, 0xce, 0xeb),
+        static readonly Color Sfondo = new Color(0x87, 0xce, 0xeb),
             Fine = new Color(0x5d, 0x40, 0x37), Personaggio = new Color(0x15, 0x65, 0xc0),
             Nemico = new Color(0xc6, 0x28, 0x28), Morto = new Color(0x42, 0x42, 0x42),
             Blocco = new Color(0x79, 0x55, 0x48), Freccia1 = new Color(0x6a, 0x1b, 0x9a),
