@@ -366,7 +366,7 @@ namespace Gioco_cubo
                             // The shot dies when it reaches the right edge, because inschermo2
                             // reports the clamp at 1250.
                             proiettile.vivo = !inschermo2(proiettile);
-                            if (collisione(nemico, proiettile) == true)
+                            if (nemico.vivo && collisione(nemico, proiettile) == true)
                             {
                                 proiettile.vivo = false;
                                 // Same two-step rule as the character. The enemy's starting count
@@ -521,9 +521,8 @@ namespace Gioco_cubo
         {
             rettangolo = new Rectangle((int)posizione.X, (int)posizione.Y,
                 (int)dimensione.X, (int)dimensione.Y);
-            // The cursor is treated as a 100x100 box from its top-left corner. Hovering therefore
-            // starts up to 100 px left of and above the button.
-            Rectangle mouseRectangle = new Rectangle(mouse.X, mouse.Y, 100, 100);
+            // The cursor is a single pixel, so only a pointer on the button hovers it.
+            Rectangle mouseRectangle = new Rectangle(mouse.X, mouse.Y, 1, 1);
             if (mouseRectangle.Intersects(rettangolo))
             {
                 // While hovered, alpha bounces between 0 and 255 in steps of 3. Since 255 is a

@@ -23,7 +23,7 @@ namespace Gioco.Tests
         public void IlBottonePlayPortaAlGioco()
         {
             using var gioco = new GiocoDiProva();
-            gioco.Clic(340, 290);  // the pointer's 100x100 box ends 10 px short of the button
+            gioco.Clic(390, 350);  // 60 px left of and 50 px above the button
             gioco.Passo();
             Assert.Equal("MainMenu", gioco.Stato);
             gioco.Gioca();
