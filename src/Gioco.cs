@@ -85,8 +85,8 @@ namespace Gioco_cubo
 
         protected override void Initialize()
         {
-            graphics.PreferredBackBufferWidth = 1350;
-            graphics.PreferredBackBufferHeight = 900;
+            graphics.PreferredBackBufferWidth = screenWidth;
+            graphics.PreferredBackBufferHeight = screenHeight;
             graphics.IsFullScreen = false;
             graphics.ApplyChanges();
             base.Initialize();
