@@ -70,7 +70,7 @@ namespace Gioco_cubo
         int screenWidth = 1350;
         int screenHeight = 900;
         KeyboardState tastiera = new KeyboardState();
-        KeyboardState tastiera2 = new KeyboardState();
+        KeyboardState tastieraPrecedente = new KeyboardState();
         double tempo;
         bool volta = false;
         int punteggio = 0;
@@ -272,7 +272,7 @@ namespace Gioco_cubo
                         {
                             // Only one projectile can exist at a time. A new one is fired only
                             // after the previous one has died.
-                            if (tastiera.IsKeyDown(Keys.Space) && tastiera2.IsKeyUp(Keys.Space))
+                            if (tastiera.IsKeyDown(Keys.Space) && tastieraPrecedente.IsKeyUp(Keys.Space))
                             {
                                 if (!proiettile.vivo)
                                 {
@@ -289,7 +289,7 @@ namespace Gioco_cubo
                     
                     if (personaggio.vivo)
                     {
-                        if (tastiera.IsKeyDown(Keys.Space) && tastiera2.IsKeyUp(Keys.Space))
+                        if (tastiera.IsKeyDown(Keys.Space) && tastieraPrecedente.IsKeyUp(Keys.Space))
                         {
                             if (!proiettile.vivo)
                             {
@@ -416,7 +416,7 @@ namespace Gioco_cubo
                         inschermo2(freccia2);
                     }
 
-                    tastiera2 = tastiera;
+                    tastieraPrecedente = tastiera;
                     break;
                 
                
